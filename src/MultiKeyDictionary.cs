@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+
+public class MultiKeyDictionary<T1, T2, T3> : Dictionary<T1, Dictionary<T2, T3>>
+{
+    /// <summary>
+    /// Reading a missing key creates and stores an empty inner dictionary, so lookups can add
+    /// entries.
+    /// </summary>
+    public Dictionary<T2, T3> this[T1 key]
+    {
+        get 
+        {
+            if (!ContainsKey(key))
+                Add(key, new Dictionary<T2, T3>());
+
+            Dictionary<T2, T3> val;
+            TryGetValue(key, out val);
+            return val;                   
+        }
+    }
+
+    /// <summary>
+    /// Checks both keys without creating any entries.
+    /// </summary>
+    public bool ContainsKey(T1 key1, T2 key2)
+    {
+        Dictionary<T2, T3> subDict;
+        TryGetValue(key1, out subDict);
+        if (subDict == null)
+            return false;
+
+        return subDict.ContainsKey(key2);
+    }
+}
