@@ -45,11 +45,10 @@ public class AudioManager : MonoBehaviour {
         }
         else if (!source2.isPlaying)
         {
-            // The idle-check uses source2, but playback still goes through source.
-            instance.source.volume = 1f;
+            instance.source2.volume = 1f;
             sounds.TryGetValue(sound, out currentClip2);
 
-            instance.source.PlayOneShot(currentClip2);
+            instance.source2.PlayOneShot(currentClip2);
         }
 
     }

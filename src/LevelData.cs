@@ -27,6 +27,7 @@ public class LevelData : ScriptableObject
         public float botSpawnTime;
     }
 
+    [System.Serializable]
     public class LevelSaveInfo
     {
         public bool opened;

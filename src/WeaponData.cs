@@ -44,12 +44,11 @@ public class WeaponData : ScriptableObject
     public int increaseDamagePerOneUpgrade = 3;
 
     /// <summary>
-    /// Grows by a fixed 20 per upgrade, e.g. base 50 and 3 upgrades gives 110; stepUpgradePrice is
-    /// not used here.
+    /// Grows by stepUpgradePrice per upgrade, e.g. base 50, step 100 and 3 upgrades gives 350.
     /// </summary>
     public int GetPrice()
     {
-        return baseUpradePrice + 20 * weaponInfo.damageUpgrade;
+        return baseUpradePrice + stepUpgradePrice * weaponInfo.damageUpgrade;
     }
 
     /// <summary>

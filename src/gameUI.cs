@@ -91,9 +91,8 @@ public class GameUI : MonoBehaviour
 		GameManager.instance.Pause ();
 		Debug.Log ("Добавить сохранение данных и загрузку следующего уровня");
 
-		// Level reward is added to gold even in sudden outbreak mode, where the screen shows a
-		// different amount.
-		GameDataContainer.instance.Gold += GameDataContainer.instance.levelToLoad.reward;
+		// Gold gets the amount the win screen shows: the outbreak's reward in sudden outbreak mode.
+		GameDataContainer.instance.Gold += GameDataContainer.instance.suddenOutbreakMode ? GameDataContainer.instance.rewardForSuddenOutbreak : GameDataContainer.instance.levelToLoad.reward;
 		if (!GameDataContainer.instance.suddenOutbreakMode)
 		{
 			winScreen.Show (GameDataContainer.instance.levelToLoad.reward);
