@@ -1,5 +1,4 @@
 // Helpers for the scene builders: each object is named after the field that holds it.
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -35,12 +34,9 @@ namespace Play
             return label;
         }
 
-        public static Button Button(string name, Transform parent, Action onClick = null)
+        public static Button Button(string name, Transform parent)
         {
-            Button button = Add<Button>(name, parent);
-            if (onClick != null)
-                button.onClick.AddListener(() => onClick());
-            return button;
+            return Add<Button>(name, parent);
         }
 
         public static Image Image(string name, Transform parent, bool active = true)

@@ -51,10 +51,12 @@ namespace UnityEngine
             return name;
         }
 
+        /// <summary>
+        /// Destroys a GameObject with its children at the end of the frame.
+        /// </summary>
         public static void Destroy(Object obj)
         {
-            GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-            if (go != null)
+            if (obj is GameObject go)
                 Host.pendingDestroy.Add(go);
         }
 
