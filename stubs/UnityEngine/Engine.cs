@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float timeScale = 1f;
 
         public static float time { get { return (float)Host.gameTime; } }
-        public static float realtimeSinceStartup { get { return (float)Host.realTime; } }
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
     }
@@ -142,11 +141,6 @@ namespace UnityEngine
         {
             Data.strings[key] = value;
             Write();
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Data.ints.ContainsKey(key) || Data.strings.ContainsKey(key);
         }
 
         public static void DeleteAll()

@@ -36,21 +36,6 @@ namespace UnityEngine
             return o != null;
         }
 
-        public override bool Equals(object other)
-        {
-            return ReferenceEquals(this, other);
-        }
-
-        public override int GetHashCode()
-        {
-            return base.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return name;
-        }
-
         /// <summary>
         /// Destroys a GameObject with its children at the end of the frame.
         /// </summary>

@@ -26,11 +26,6 @@ namespace UnityEngine
             get { return parentT == null ? this : parentT.root; }
         }
 
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
         public Vector3 position
         {
             get { return parentT == null ? localPosition : parentT.position + localPosition; }
@@ -46,11 +41,6 @@ namespace UnityEngine
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         public void SetParent(Transform newParent)
