@@ -412,14 +412,14 @@ namespace StandIn
         /// </summary>
         static void LoadNow(string name)
         {
-            foreach (GameObject go in objects.Where(o => o.transform.parent == null && !o.dontDestroy).ToList())
-                DestroyNow(go);
-            objects.RemoveAll(o => o.destroyed);
             if (!scenes.TryGetValue(name, out Action build))
             {
                 Debug.LogError("Scene '" + name + "' couldn't be loaded: no such scene");
                 return;
             }
+            foreach (GameObject go in objects.Where(o => o.transform.parent == null && !o.dontDestroy).ToList())
+                DestroyNow(go);
+            objects.RemoveAll(o => o.destroyed);
             activeScene = name;
             int first = objects.Count;
             building = true;

@@ -1,6 +1,6 @@
 // Stand-in for Unity's object model (UnityEngine.Object, GameObject, Component, Behaviour,
 // MonoBehaviour, ScriptableObject). Not Unity: only what the game's scripts and the start
-// program call. Activation, messages and coroutines follow ../../STANDIN rules kept in README.md.
+// program call; activation, messages (sent by Host) and coroutines keep Unity's order.
 using System;
 using System.Collections;
 using System.Collections.Generic;
