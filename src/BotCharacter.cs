@@ -69,6 +69,7 @@ public class BotCharacter : Bot
     }
 
     protected NavMeshAgent agent;
+    private float agentSpeed;
 
     [Space]
     public float retreatTimer;
@@ -88,6 +89,7 @@ public class BotCharacter : Bot
     {
         base.Awake();
         agent = GetComponent<NavMeshAgent>();
+        agentSpeed = agent.speed;
         // Requires agent to be assigned first so the setter can send the bot to the nearest
         // shelter.
         CurrentPointSetIndex = GetClosiestPointSetIndex();
@@ -113,6 +115,7 @@ public class BotCharacter : Bot
         deathFlag = false;
         currentRetreatTimer = retreatTimer;
         botRetreating = false;
+        agent.speed = agentSpeed;
     }
 
     private void OnDisable()

@@ -26,6 +26,7 @@ namespace StandIn
         internal static string activeScene = "";
         internal static bool building;
         internal static long frame;
+        static int loads;
         internal static double gameTime, realTime;
 
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
@@ -171,7 +172,7 @@ namespace StandIn
                 return path + " is hidden";
             if (!button.interactable)
                 return path + " cannot be pressed";
-            string scene = activeScene;
+            int loaded = loads;
             try
             {
                 button.onClick.Invoke();
@@ -181,7 +182,7 @@ namespace StandIn
                 Report(e);
             }
             Frame();
-            if (scene != activeScene)
+            if (loaded != loads)
                 Frame();
             return "clicked " + path;
         }
@@ -421,6 +422,7 @@ namespace StandIn
                 DestroyNow(go);
             objects.RemoveAll(o => o.destroyed);
             activeScene = name;
+            loads++;
             int first = objects.Count;
             building = true;
             try

@@ -69,6 +69,8 @@ public class BattleTests : GameTest
             Host.Wait(1);
         Assert.True(zombie.gameObject.activeSelf);
         Assert.False(zombie.DeathFlag);
+        Host.Wait(2);
+        Assert.NotEqual(Host.Find("ZombieSpawner").transform.position, zombie.transform.position);
 
         // With the zombies gone, the gunners live until their retreat timer (30 s) runs out.
         Get<BotController>("ZombieSpawner").maxBots = 0;
@@ -172,6 +174,7 @@ public class BattleTests : GameTest
         Assert.Equal("Level1", Host.ActiveScene);
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Shown(Pause));
+        Assert.False(Shown("Canvas/GameCheats/getGoldButton"));
     }
 }
 
