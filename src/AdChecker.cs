@@ -11,8 +11,8 @@ public class AdChecker : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // Toggles the image's own GameObject, so this only stays visible while the rewarded ad
-        // flag is true.
-        image.gameObject.SetActive(GMHZ_Show.IncentivizedAvailable);
+        // Toggles only the image, so this object keeps updating and shows it again whenever the
+        // rewarded ad flag turns true.
+        image.enabled = GMHZ_Show.IncentivizedAvailable;
 	}
 }

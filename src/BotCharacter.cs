@@ -95,7 +95,6 @@ public class BotCharacter : Bot
         CurrentPointSetIndex = GetClosiestPointSetIndex();
         playerWeapons = GetComponentsInChildren<Weapon>();
         ChooseWeapon(playerWeapons.First().type);
-        StartCoroutine(SetInputForBot());
     }
 
     internal void ChooseWeapon(WeaponType type)
@@ -116,6 +115,8 @@ public class BotCharacter : Bot
         currentRetreatTimer = retreatTimer;
         botRetreating = false;
         agent.speed = agentSpeed;
+        // Deactivation stops coroutines, so a bot back from the pool starts moving again here.
+        StartCoroutine(SetInputForBot());
     }
 
     private void OnDisable()
@@ -259,9 +260,8 @@ public class BotCharacter : Bot
     #region Death
     private void CheckDeath(float healthVal)
     {
-        // Death needs health strictly below zero; exactly zero keeps the bot alive, and deathFlag
-        // stops repeat deaths.
-        if (healthVal < 0 && !deathFlag)
+        // Death at zero health or below; deathFlag stops repeat deaths.
+        if (healthVal <= 0 && !deathFlag)
         {
             deathFlag = true;
             StartCoroutine(Dying());
@@ -320,7 +320,7 @@ public class BotCharacter : Bot
 
     private IEnumerator SetInputForBot()
     {
-        while (!deathFlag || !botRetreating)
+        while (!deathFlag && !botRetreating)
         {
             IsOnFirePosition = false;
             Move((DirectionInfo)(Random.value > 0.5f ? -1 : 1));
@@ -392,7 +392,7 @@ public class BotCharacter : Bot
         Bot target = GameManager.instance.teamController.GetOpponent(this);
         if(target == null)
         {
-            lookPos = transform.forward;
+            lookPos = transform.position + transform.forward;
             return null;
         }
         Debug.DrawLine(currentWeapon.muzzle.position, target.center.position, Color.red, 1f);

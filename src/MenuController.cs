@@ -92,11 +92,11 @@ public class MenuController : MonoBehaviour
         // throws.
         goldText = moneyGameObj.transform.Find("GoldText").gameObject.GetComponent<Text>();
         GameDataContainer.instance.GoldChanged += RefreshMoneyText;
+        RefreshMoneyText();
         // Reopens the choose menu after a level when ChooseArmyFlag is set and a level was stored.
         if (GameDataContainer.instance.ChooseArmyFlag && GameDataContainer.instance.levelToLoad != null)
         {
             ChooseScreen(MenuScreen.ChooseMenu);
-            RefreshMoneyText();
         }
     }
 

@@ -4,8 +4,8 @@ using UnityEngine.UI;
 public class SliderKostil : MonoBehaviour {
 
 
-	// Use this for initialization
-	void Start () {
+	// Runs on each enable, since OnDisable removes the listener.
+	void OnEnable () {
 		
 		Transform fillArea = transform.FindChild ("Fill Area");
 		Slider slider = GetComponent<Slider>();
@@ -24,9 +24,6 @@ public class SliderKostil : MonoBehaviour {
 			});
 	}
 
-	/// <summary>
-	/// Start runs once per component, so after re-enabling, this listener is not added again.
-	/// </summary>
 	void OnDisable () {
 		Slider slider = GetComponent<Slider>();
 		slider.onValueChanged.RemoveAllListeners();

@@ -29,7 +29,8 @@ public class TeamController : MonoBehaviour
 		Bot closest = null;
 		for (var i = 0; i < team.members.Count; i++)
 		{
-			// Null slots count as infinitely far away, but DeathFlag is still read on them.
+			// Null slots count as infinitely far away, so the distance test fails first and
+			// DeathFlag is never read on them.
 			float distance = team.members[i] != null
 				? Vector3.Distance(requesterPos, team.members[i].transform.position)
 				: float.MaxValue;

@@ -362,6 +362,7 @@ public class UpgradeController : MonoBehaviour {
 					{
 						GameDataContainer.instance.Gold -= unitData.unitPrice;
 						unitData.bought = true;
+						GameDataContainer.instance.saveData.Save();
 						FillUpgradeInfo();
 					});
 			}

@@ -134,10 +134,9 @@ public class GameUI : MonoBehaviour
 		gameUICanvas.SetActive(true);
 		GMHZ_Show.Instance.ShowNow();
 		GameManager.instance.Pause();
-		// Saves before the loss reward is added, so that gold is written only on a later save.
-		GameDataContainer.instance.saveData.Save();
-
 		GameDataContainer.instance.Gold += GameDataContainer.instance.levelToLoad.rewardLose;
+		// Saves after the loss reward is added, so that gold is written at once.
+		GameDataContainer.instance.saveData.Save();
 
 		loseScreen.Show();
 	}

@@ -1,6 +1,6 @@
 // Stand-ins for two outside plug-ins (not the plug-ins themselves):
 // GMHZ_Show, an ad network SDK: it serves no ad, so ShowNow only says so and no rewarded
-// (incentivized) ad is ever available.
+// (incentivized) ad is available unless a test's own call sets the flag.
 // TalroDor.VSRATE.RateUsManager, a rate-the-app prompt: it says it would ask, then does what
 // the game does without it: time scale back to 1 and the menu loads.
 using UnityEngine;
@@ -10,10 +10,7 @@ public class GMHZ_Show
 {
     public static readonly GMHZ_Show Instance = new GMHZ_Show();
 
-    public static bool IncentivizedAvailable
-    {
-        get { return false; }
-    }
+    public static bool IncentivizedAvailable { get; set; }
 
     public void ShowNow()
     {

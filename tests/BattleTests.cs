@@ -71,6 +71,10 @@ public class BattleTests : GameTest
         Assert.False(zombie.DeathFlag);
         Host.Wait(2);
         Assert.NotEqual(Host.Find("ZombieSpawner").transform.position, zombie.transform.position);
+        int shelter = zombie.CurrentPointSetIndex;
+        for (int i = 0; i < 20 && zombie.CurrentPointSetIndex == shelter; i++)
+            Host.Wait(1);
+        Assert.NotEqual(shelter, zombie.CurrentPointSetIndex);
 
         // With the zombies gone, the gunners live until their retreat timer (30 s) runs out.
         Get<BotController>("ZombieSpawner").maxBots = 0;
@@ -145,6 +149,9 @@ public class BattleTests : GameTest
         Assert.True(Shown(Lose));
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(520, Data.Gold);
+        // The canvas is back on, and its sliders still hide their fill near zero.
+        Boss.Health = 0.01f * Boss.maxHealth;
+        Assert.False(Shown("Canvas/gameUICanvas/teamBLeaderHealthSlider/Fill Area"));
 
         Click(Lose + "/restartButton");
         Assert.Equal("Level1", Host.ActiveScene);

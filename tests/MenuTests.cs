@@ -11,6 +11,7 @@ public class MenuTests : GameTest
     public void StartScreenOpensTheGangsAndTheStorePages()
     {
         Assert.True(Shown("Canvas/startButton"));
+        Assert.Equal("500", TextAt("Canvas/moneyGameObj/GoldText"));
         Click("Canvas/socialButtons/FreeGames");
         Click("Canvas/socialButtons/RateUs");
         Assert.Contains("open url market://search?q=pub:Studio+Alpha", log.ToString());
@@ -139,6 +140,9 @@ public class MenuTests : GameTest
         Assert.Equal(200, Data.Gold);
         Assert.True(Data.currentGang.bots[2].bought);
         Assert.True(Shown(rocketeer + "characteristicksRef"));
+        // The spent gold is in the save at once, as if the game were killed now.
+        Play.Program.Boot();
+        Assert.Equal(200, Data.Gold);
     }
 
     [Fact]
@@ -177,11 +181,16 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void AdIndicatorStaysHidden()
+    public void AdIndicatorFollowsTheRewardedAdFlag()
     {
+        const string indicator = "Canvas/topMenuContainer/earnButton/adIndicator";
         Click("Canvas/startButton");
         Assert.True(Shown("Canvas/topMenuContainer/earnButton"));
-        Assert.False(Shown("Canvas/topMenuContainer/earnButton/adIndicator"));
+        Assert.False(Get<Image>(indicator).enabled);
+        GMHZ_Show.IncentivizedAvailable = true;
+        Host.Frame();
+        GMHZ_Show.IncentivizedAvailable = false;
+        Assert.True(Get<Image>(indicator).enabled);
     }
 
     [Fact]

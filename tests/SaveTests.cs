@@ -28,6 +28,9 @@ public class SaveTests : GameTest
         DailyRewardScript.LastDailyReward = DateTime.Today.AddDays(-1);
         Restart();
         Assert.Equal("Day 2", TextAt(Panel + "/dayText"));
+        // Closed without claiming, then opened again the same day: the streak holds.
+        Restart();
+        Assert.Equal("Day 2", TextAt(Panel + "/dayText"));
         Click(Panel + "/claimButton");
         Assert.Equal(800, Data.Gold);
 

@@ -131,9 +131,9 @@ namespace VALRABEX.Plugins.DailyReward
             var dif = now - last;
             var count = RewardDaysCount;
 
-            // Clearing the claimed flag here means a second call on the same day, with one day
-            // difference and no claim, falls into the else branch and stores day 1.
-            if (dif.TotalDays == 1 && IsDailyRewardClaimed)
+            // The claim date is written only by a claim, so one day difference opens the next day
+            // even after an earlier check today has cleared the claimed flag.
+            if (dif.TotalDays == 1)
             {
                 isDailyRewardAvaliable = true;
                 IsDailyRewardClaimed = false;
