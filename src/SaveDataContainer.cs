@@ -116,6 +116,7 @@ public class SaveDataContainer : MonoBehaviour
 		for (int i = 0; i < data.gangLevelsSaveData.Length; i++)
 		{
 			data.gangLevelsSaveData[i].upgradeData = new UpgradeGameData.BotUnit.UpgradeLevel[GameDataContainer.instance.gangsData[i].bots.Length];
+			data.gangLevelsSaveData[i].unitsBought = new bool[GameDataContainer.instance.gangsData[i].bots.Length];
 			for (int j = 0; j < data.gangLevelsSaveData[i].upgradeData.Length; j++)
 			{
 				data.gangLevelsSaveData[i].upgradeData[j] = new UpgradeGameData.BotUnit.UpgradeLevel ();
@@ -123,12 +124,13 @@ public class SaveDataContainer : MonoBehaviour
 				u.damage = GameDataContainer.instance.gangsData[i].bots[j].upgrades.damage;
 				u.fireRate = GameDataContainer.instance.gangsData[i].bots[j].upgrades.fireRate;
 				u.health = GameDataContainer.instance.gangsData[i].bots[j].upgrades.health;
+				data.gangLevelsSaveData[i].unitsBought[j] = GameDataContainer.instance.gangsData[i].bots[j].bought;
 			}
 		}
 	}
 	/// <summary>
 	/// Restores only entries that are present; a missing entry keeps the bot's current upgrade
-	/// levels.
+	/// levels and bought state.
 	/// </summary>
 	private static void LoadUpgradeInfo(SaveData data)
 	{
@@ -143,6 +145,9 @@ public class SaveDataContainer : MonoBehaviour
 					GameDataContainer.instance.gangsData[i].bots[j].upgrades.fireRate = u.fireRate;
 					GameDataContainer.instance.gangsData[i].bots[j].upgrades.health = u.health;
 				}
+				// Saves written before units were stored have no entry; their units keep the asset's state.
+				if (data.gangLevelsSaveData[i].unitsBought != null)
+					GameDataContainer.instance.gangsData[i].bots[j].bought = data.gangLevelsSaveData[i].unitsBought[j];
 			}
 		}
 	}
@@ -356,6 +361,8 @@ public class GangSaveData
 	public LevelStatusData [] levelStatuses;
 
 	public UpgradeGameData.BotUnit.UpgradeLevel [] upgradeData;
+	[OptionalField]
+	public bool [] unitsBought;
 
 	public WeaponData.WeaponSaveData [] weaponsData;
 }

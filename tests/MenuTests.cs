@@ -128,8 +128,10 @@ public class MenuTests : GameTest
         Assert.False(Pressable(gunner + "characteristicksRef/damageParameterBuyButton"));
         Assert.False(Pressable(gunner + "characteristicksRef/hpParameterBuyButton"));
 
-        // Units not bought in the data stay locked once a save exists.
+        // Units owned on a fresh profile stay owned after a restart; one not owned shows its price.
         Restart();
+        Assert.True(Data.gangsData[0].bots[2].bought);
+        Data.gangsData[0].bots[2].bought = false;
         Data.Gold = 1000;
         OpenChooseMenu();
         Click("Canvas/chooseGangMenuScreenGameObj/chooseToGoTrainingRoom");
@@ -143,6 +145,7 @@ public class MenuTests : GameTest
         // The spent gold is in the save at once, as if the game were killed now.
         Play.Program.Boot();
         Assert.Equal(200, Data.Gold);
+        Assert.True(Data.gangsData[0].bots[2].bought);
     }
 
     [Fact]
