@@ -165,8 +165,8 @@ public class BotCharacter : Bot
         }
         if (velocity < 0.01f && !isOnFirePosition)
         {
-            // Casts -1 or 1 to DirectionInfo to step out left or right of the shelter.
-            GetOutOfTheShielter((DirectionInfo)(Random.value > 0.5f ? -1 : 1));
+            // Steps out left or right of the shelter at random.
+            GetOutOfTheShielter(Random.value > 0.5f ? DirectionInfo.Left : DirectionInfo.Right);
         }
         if (isOnFirePosition && velocity == 0)
         {
@@ -323,7 +323,7 @@ public class BotCharacter : Bot
         while (!deathFlag && !botRetreating)
         {
             IsOnFirePosition = false;
-            Move((DirectionInfo)(Random.value > 0.5f ? -1 : 1));
+            Move(Random.value > 0.5f ? DirectionInfo.Left : DirectionInfo.Right);
             // Changes shelter every 0 to 10 seconds, stepping out of fire position first.
             yield return new WaitForSeconds(10 * Random.value);
         }
