@@ -109,14 +109,14 @@ public class MapLevelsController : MonoBehaviour
 
         for (int i = 0; i < levels.Length; i++)
         {
-            var location = GameDataContainer.instance.currentGang.levelStatusData[i].conquered;
+            var conquered = GameDataContainer.instance.currentGang.levelStatusData[i].conquered;
 
-            levels[i].yourTerritoryButton.gameObject.SetActive(location);
-            levels[i].zombieTerritroyButton.gameObject.SetActive(!location);
-            levels[i].moneyText.gameObject.SetActive(location);
-            levels[i].revenueAmount.SetActive(location);
-            levels[i].yourTerritoryImage.gameObject.SetActive(location);
-            levels[i].yourTerritoryBack.gameObject.SetActive(location);
+            levels[i].yourTerritoryButton.gameObject.SetActive(conquered);
+            levels[i].zombieTerritroyButton.gameObject.SetActive(!conquered);
+            levels[i].moneyText.gameObject.SetActive(conquered);
+            levels[i].revenueAmount.SetActive(conquered);
+            levels[i].yourTerritoryImage.gameObject.SetActive(conquered);
+            levels[i].yourTerritoryBack.gameObject.SetActive(conquered);
 
             levels[i].revenueText.text = GameDataContainer.instance.currentGang.levels.levels[i].revenue.ToString();
 
@@ -136,7 +136,7 @@ public class MapLevelsController : MonoBehaviour
 
             int index = i;
 
-            if (location)
+            if (conquered)
             {
                 levels[i].yourTerritoryButton.onClick.AddListener(delegate
                 {
