@@ -342,10 +342,10 @@ public class SaveData
 
 	public GangSaveData [] gangLevelsSaveData;
 
-	public SaveData (int bandsCount)
+	public SaveData (int gangsCount)
 	{
-		gangLevelsSaveData = new GangSaveData[bandsCount];
-		for (int i = 0; i < bandsCount; i++)
+		gangLevelsSaveData = new GangSaveData[gangsCount];
+		for (int i = 0; i < gangsCount; i++)
 		{
 			gangLevelsSaveData[i] = new GangSaveData ();
 		}
